@@ -438,7 +438,7 @@ public class StopSpinningGameState : SlotsGameState {
 							// The buildup sound is stopped only on the last anticipating reel,
 							// judged by whether the reel after the highlighted span also
 							// anticipates.
-							if (!LastSpin.Result.AnticipationResults.Reels.Contains(i+superSymbolAnticipation.Size-1))
+							if (!LastSpin.Result.AnticipationResults.Reels.Contains(i+superSymbolAnticipation.Size))
 								lastAnticipate = true;
 						}
 						else if (anticipate)
