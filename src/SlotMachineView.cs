@@ -41,7 +41,6 @@ public class SlotMachineView : MonoBehaviour {
 	public List<SyncReelStopData> Stops = new List<SyncReelStopData>();
 	public bool DragModeEnabled;
 	public bool ShowWinStreakAnticipation;
-	public bool Spinning;
 	public float ReelSpeed = 1;
 
 	private float AnimationTimeLeft;
@@ -112,13 +111,12 @@ public class SlotMachineView : MonoBehaviour {
 	}
 
 	public void SpinningStarted() {
-		Spinning = true;
 		ReelSpeed = 1;
 		Stops.Clear();
 	}
 
 	public void SpinningComplete() {
-		Spinning = false;
+		// Each reel has already stopped itself in StopSpinning, so nothing is left to do.
 	}
 
 	/// <summary>
