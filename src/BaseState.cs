@@ -77,7 +77,7 @@ public class SlotsGameState: BaseState {
 	/// Auto-spin machines skip the bet and credit check and go straight to spinning.
 	/// </summary>
 	public void AttemptSpin() {
-		if (StateMachine as AutoSpinSlotsStateMachine != null) {
+		if (StateMachine is AutoSpinSlotsStateMachine) {
 			StateMachine.TransitionTo(new SpinningGameState());
 			return;
 		}
@@ -173,7 +173,7 @@ public class SpinningGameState : SlotsGameState
 		// Credits are computed here before the spin, so the display shows the bet already taken
 		// off.
 		double newAmount = User.Credits - User.BetAmount;
-		if (StateMachine as AutoSpinSlotsStateMachine == null)
+		if (!(StateMachine is AutoSpinSlotsStateMachine))
 		{
 			UserManager.Instance.User.Stats.TrackOutflow(SlotMachine.Config.Name, User.BetAmount);
 		}
@@ -182,7 +182,7 @@ public class SpinningGameState : SlotsGameState
 		int forceFreeSpinResultSetIfAvailable = 0;
 		// On the last free spin of an auto-spin run that has won nothing so far, 30 is passed to
 		// the spin as forceFreeSpinResultSetIfAvailable.
-		if (StateMachine as AutoSpinSlotsStateMachine != null && User.GetResource("FreeSpin").Count == 1 && (StateMachine as AutoSpinSlotsStateMachine).TotalWinnings == 0)
+		if (StateMachine is AutoSpinSlotsStateMachine && User.GetResource("FreeSpin").Count == 1 && (StateMachine as AutoSpinSlotsStateMachine).TotalWinnings == 0)
 		{
 			forceFreeSpinResultSetIfAvailable = 30;
 		}
@@ -265,7 +265,7 @@ public class SpinningGameState : SlotsGameState
 			foreach(Buff b in User.BuffManager.GetValidActiveBuffs(SlotMachine.Config.Name, SlotMachine.Config.BetResource))
 			{
 				// Only melting sticky buffs are refreshed before the spin.
-				if (b as MeltingStickySymbolBuff != null)
+				if (b is MeltingStickySymbolBuff)
 				{
 					stickies.Add(b as StickySymbolBuff);
 				}
@@ -278,7 +278,7 @@ public class SpinningGameState : SlotsGameState
 		
 		User.Stats.SpinCount++;
 
-		if (StateMachine as AutoSpinSlotsStateMachine == null)
+		if (!(StateMachine is AutoSpinSlotsStateMachine))
 		{
 			// Analytics - Stats
 			User.Stats.BetCount ++;
@@ -302,7 +302,7 @@ public class SpinningGameState : SlotsGameState
 		}
 
 
-		if (StateMachine as AutoSpinSlotsStateMachine != null) {
+		if (StateMachine is AutoSpinSlotsStateMachine) {
 			GameLogic.UI.ShowFreeSpinCount (Convert.ToInt32 (User.GetResource ("FreeSpin").Count));
 			GameLogic.UI.UpdateNotif (Convert.ToInt32 (User.GetResource ("FreeSpin").Count) + " Free Spins Left!");
 		}
