@@ -18,7 +18,6 @@ public class CardTest : MonoBehaviour {
                 Card.FlipTo(false, () => { }, false, 5f);
                 return;
             }
-            /// else
             Card.FlipTo(true, () => { }, false, 5f);
         }
     }
